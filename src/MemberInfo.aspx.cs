@@ -122,7 +122,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
                     keyID = parsedKeyID.ToString();
             }
 
-            if (Request.QueryString["DisDate"] != "" || Request.QueryString["DisDate"] != null)
+            if (Request.QueryString["DisDate"] != "" && Request.QueryString["DisDate"] != null)
                 disDate = Request.QueryString["DisDate"].ToString();
         }
 
