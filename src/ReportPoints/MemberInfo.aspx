@@ -8,7 +8,7 @@
         // Copies a date box typed as d/MM/yyyy into its hidden field as yyyy-MM-dd, which the Search button reads.
         function copyDate(box, fieldID) {
             var parts = box.value.split('/');
-            document.getElementById(fieldID).value = parts.length == 3 ? parts[2] + '-' + parts[1] + '-' + parts[0] : box.value;
+            document.getElementById(fieldID).value = parts.length == 3 ? parts[2] + '-' + ('0' + parts[1]).slice(-2) + '-' + ('0' + parts[0]).slice(-2) : box.value;
         }
     </script>
 </head>
