@@ -25,10 +25,10 @@ dotnet build src/MemberInfo.csproj -v q -nologo
 mkdir -p "$run/tmp"
 new=
 if [ ! -d "$run/mysql" ]; then
-  mariadb-install-db --no-defaults --user=root --datadir="$run/mysql" --lower-case-table-names=1 >"$run/mysql-install.log"
+  mariadb-install-db --no-defaults --user="$(id -un)" --datadir="$run/mysql" --lower-case-table-names=1 >"$run/mysql-install.log"
   new=1
 fi
-mariadbd --no-defaults --user=root --datadir="$run/mysql" --socket="$run/mysql.sock" --pid-file="$run/mysql.pid" \
+mariadbd --no-defaults --user="$(id -un)" --datadir="$run/mysql" --socket="$run/mysql.sock" --pid-file="$run/mysql.pid" \
   --log-error="$run/mysql.err" --bind-address=127.0.0.1 --port=3306 --skip-name-resolve --lower-case-table-names=1 >/dev/null 2>&1 &
 wait_for mariadb-admin --socket="$run/mysql.sock" -uroot ping
 if [ -n "$new" ]; then
