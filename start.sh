@@ -16,7 +16,7 @@ for pidfile in "$run"/nginx.pid "$run"/fcgi.pid "$run"/mysql.pid; do
 done
 [ "${1:-}" = stop ] && exit 0
 
-if ! command -v curl mono fastcgi-mono-server4 nginx mariadbd >/dev/null; then
+if ! (for cmd in curl mono fastcgi-mono-server4 nginx mariadbd; do command -v "$cmd" || exit 1; done) >/dev/null; then
   $sudo apt-get update -qq
   DEBIAN_FRONTEND=noninteractive $sudo apt-get install -y -qq --no-install-recommends curl mono-runtime mono-fastcgi-server4 nginx-light mariadb-server
 fi
