@@ -2,6 +2,6 @@
 # Installs, builds and starts everything with start.sh, runs the tests against the page it serves, then stops it all.
 set -euo pipefail
 cd "$(dirname "$0")"
-bash start.sh
 trap 'bash start.sh stop' EXIT
+bash start.sh
 dotnet test tests/MemberInfo.Tests.csproj
