@@ -370,15 +370,18 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
                 }
                 for (int i = 0; i < pointHistory_txt_en.Length; i++)
                 {
-                    lbH = (Label)this.FindControl("lbSearchHead" + i.ToString()) as Label;
-                    lbH.Text = pointHistory_txt_en[i];
+                    if (i != 1)
+                    {
+                        lbH = (Label)this.FindControl("lbSearchHead" + i.ToString()) as Label;
+                        lbH.Text = pointHistory_txt_en[i];
+                    }
                 }
                 for (int i = 0; i < pointHistory_btn_en.Length; i++)
                 {
                     Button btnH = (Button)this.FindControl("btnSearch" + i.ToString()) as Button;
                     btnH.Text = pointHistory_btn_en[i];
                 }
-                langCode = "en_US";
+                langCode = "en-US";
                 break;
         }
 
