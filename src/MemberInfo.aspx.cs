@@ -393,7 +393,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
                 for (int i = 0; i < memberInfo_query.Length; i++)
                 {
                     lbH = (Label)this.FindControl("lbMemberInfoData" + i.ToString()) as Label;
-                    if (memberInfo_query[i] == "MemberGender")
+                    if (memberInfo_query[i] == "MemberGender" && dtMemberInfo.Rows[0][memberInfo_query[i]] != DBNull.Value)
                     {
                         if (Convert.ToInt32(dtMemberInfo.Rows[0][memberInfo_query[i]]) == 1)
                         {
@@ -590,12 +590,12 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
                                 lbPointAtdate.Text = nf;
                             }
                             //initial for accPoint
-                            AccPoint = Convert.ToDouble(dtPointInPeriod.Rows[0]["TotalPoint"]);
+                            AccPoint = dtPointInPeriod.Rows.Count > 0 ? Convert.ToDouble(dtPointInPeriod.Rows[0]["TotalPoint"]) : 0d;
                         }
                     }
                     if (i != 0)
                     {
-                        if (dtCouponHistory.Rows[i - 1]["TotalPoint"] != null)
+                        if (dtCouponHistory.Rows[i - 1]["TotalPoint"] != DBNull.Value)
                             tmpTotalPoint = Convert.ToDouble(dtCouponHistory.Rows[i - 1]["TotalPoint"]);
                         else
                             tmpTotalPoint = 0d;

@@ -91,6 +91,12 @@ public class MemberInfoPageTests
         Assert.Contains("<a href=\"../Reports/BillDetails.aspx?TransactionID=1&ComputerID=1&ShopID=90\"", page);
         Assert.Contains("<a href=\"../ReportPoints/MemberPointDetail.aspx?TransactionID=2&ComputerID=1&ShopID=90\"", page);
         Assert.Contains("<td>R-3</td>", page);
+
+        // No gender stored, and a row without points: the details stay and the running total passes over that row.
+        Sql("UPDATE members SET MemberGender=NULL WHERE MemberID=201; UPDATE rewardpointhistory SET TotalPoint=NULL WHERE MemberID=201 AND TransactionID=3;");
+        page = Get("?KeyID=201&DisDate=0");
+        Assert.Equal(new[] { "M201", " - " }, new[] { Field(page, 0), Field(page, 5) });
+        Assert.EndsWith("|Redeem|redeem|0.00|-20.00|150.00", Rows(page)[2]);
     }
 
     [Theory]
@@ -154,6 +160,12 @@ public class MemberInfoPageTests
         Assert.Equal(3, rows.Length);
         Assert.EndsWith("|70.00|50.00", rows[1]);
         Assert.EndsWith("|-20.00|-20.00", rows[2]);
+
+        // A member outside any group has no period sum: the history is still shown.
+        Sql("UPDATE members SET MemberGroupID=0 WHERE MemberID=205;");
+        page = Get("?KeyID=205&DisDate=1&DateFrom=2020-02-01&DateTo=2020-03-10");
+        Assert.Contains("id=\"lbPointAtdate\">ไม่พบข้อมูล<", page);
+        Assert.Equal(3, Rows(page).Length);
     }
 
     [Fact]
