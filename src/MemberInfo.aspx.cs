@@ -113,7 +113,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
         {
             Session["LangID"] = 2; // Thai
         }
-        if (!string.IsNullOrEmpty(Request.QueryString["KeyID"]) && !string.IsNullOrEmpty(Request.QueryString["KeyID"]))
+        if (!string.IsNullOrEmpty(Request.QueryString["KeyID"]))
         {
             if (Request.QueryString["KeyID"] != "" || Request.QueryString["KeyID"] != null)
             {
@@ -123,7 +123,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
             }
 
             if (Request.QueryString["DisDate"] != "" && Request.QueryString["DisDate"] != null)
-                disDate = Request.QueryString["DisDate"].ToString();
+                disDate = Request.QueryString["DisDate"];
         }
 
         try
@@ -171,11 +171,11 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
             {
                 if (Request.QueryString["DateFrom"] != null || Request.QueryString["DateFrom"] != "" || !string.IsNullOrEmpty(Request.QueryString["DateFrom"]))
                 {
-                    alt_StartDate.Value = Convert.ToString(Request.QueryString["DateFrom"]);
+                    alt_StartDate.Value = Request.QueryString["DateFrom"];
                 }
                 if (Request.QueryString["DateTo"] != null || Request.QueryString["DateTo"] != "" || !string.IsNullOrEmpty(Request.QueryString["DateTo"]))
                 {
-                    alt_EndDate.Value = Convert.ToString(Request.QueryString["DateTo"]);
+                    alt_EndDate.Value = Request.QueryString["DateTo"];
                 }
 
                 try
@@ -300,7 +300,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
 
     private void GenerateDataMember()
     {
-        Label lbH = new Label();
+        Label lbH;
         int loopHeader;
         string[] gender;
         switch (Convert.ToInt32(Session["LangID"]))
@@ -313,20 +313,20 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
 
                 for (int i = 0; i < memberInfo_en.Length; i++)
                 {
-                    lbH = (Label)this.FindControl("lbMemberInfoHead" + i.ToString()) as Label;
+                    lbH = (Label)this.FindControl("lbMemberInfoHead" + i.ToString());
                     lbH.Text = memberInfo_en[i];
                 }
                 for (int i = 0; i < pointHistory_txt_en.Length; i++)
                 {
                     if (i != 1)
                     {
-                        lbH = (Label)this.FindControl("lbSearchHead" + i.ToString()) as Label;
+                        lbH = (Label)this.FindControl("lbSearchHead" + i.ToString());
                         lbH.Text = pointHistory_txt_en[i];
                     }
                 }
                 for (int i = 0; i < pointHistory_btn_en.Length; i++)
                 {
-                    Button btnH = (Button)this.FindControl("btnSearch" + i.ToString()) as Button;
+                    Button btnH = (Button)this.FindControl("btnSearch" + i.ToString());
                     btnH.Text = pointHistory_btn_en[i];
                 }
                 langCode = "en-US";
@@ -339,20 +339,20 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
 
                 for (int i = 0; i < memberInfo_th.Length; i++)
                 {
-                    lbH = (Label)this.FindControl("lbMemberInfoHead" + i.ToString()) as Label;
+                    lbH = (Label)this.FindControl("lbMemberInfoHead" + i.ToString());
                     lbH.Text = memberInfo_th[i];
                 }
                 for (int i = 0; i < pointHistory_txt_th.Length; i++)
                 {
                     if (i != 1)
                     {
-                        lbH = (Label)this.FindControl("lbSearchHead" + i.ToString()) as Label;
+                        lbH = (Label)this.FindControl("lbSearchHead" + i.ToString());
                         lbH.Text = pointHistory_txt_th[i];
                     }
                 }
                 for (int i = 0; i < pointHistory_btn_th.Length; i++)
                 {
-                    Button btnH = (Button)this.FindControl("btnSearch" + i.ToString()) as Button;
+                    Button btnH = (Button)this.FindControl("btnSearch" + i.ToString());
                     btnH.Text = pointHistory_btn_th[i];
                 }
                 langCode = "th-TH";
@@ -365,20 +365,20 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
 
                 for (int i = 0; i < memberInfo_en.Length; i++)
                 {
-                    lbH = (Label)this.FindControl("lbMemberInfoHead" + i.ToString()) as Label;
+                    lbH = (Label)this.FindControl("lbMemberInfoHead" + i.ToString());
                     lbH.Text = memberInfo_en[i];
                 }
                 for (int i = 0; i < pointHistory_txt_en.Length; i++)
                 {
                     if (i != 1)
                     {
-                        lbH = (Label)this.FindControl("lbSearchHead" + i.ToString()) as Label;
+                        lbH = (Label)this.FindControl("lbSearchHead" + i.ToString());
                         lbH.Text = pointHistory_txt_en[i];
                     }
                 }
                 for (int i = 0; i < pointHistory_btn_en.Length; i++)
                 {
-                    Button btnH = (Button)this.FindControl("btnSearch" + i.ToString()) as Button;
+                    Button btnH = (Button)this.FindControl("btnSearch" + i.ToString());
                     btnH.Text = pointHistory_btn_en[i];
                 }
                 langCode = "en-US";
@@ -392,7 +392,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
             {
                 for (int i = 0; i < memberInfo_query.Length; i++)
                 {
-                    lbH = (Label)this.FindControl("lbMemberInfoData" + i.ToString()) as Label;
+                    lbH = (Label)this.FindControl("lbMemberInfoData" + i.ToString());
                     if (memberInfo_query[i] == "MemberGender" && dtMemberInfo.Rows[0][memberInfo_query[i]] != DBNull.Value)
                     {
                         if (Convert.ToInt32(dtMemberInfo.Rows[0][memberInfo_query[i]]) == 1)
@@ -450,7 +450,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
             {
                 for (int i = 0; i < loopHeader; i++)
                 {
-                    lbH = (Label)this.FindControl("lbMemberInfoData" + i.ToString()) as Label;
+                    lbH = (Label)this.FindControl("lbMemberInfoData" + i.ToString());
                     lbH.Text = nf+"__";
                 }
             }
@@ -459,7 +459,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
         {
             for (int i = 0; i < loopHeader; i++)
             {
-                lbH = (Label)this.FindControl("lbMemberInfoData" + i.ToString()) as Label;
+                lbH = (Label)this.FindControl("lbMemberInfoData" + i.ToString());
                 lbH.Text = nf; lbMessageError.Text = "<br> Member Detail Error : " + ex.ToString();
             }
         }
@@ -472,7 +472,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
     private void GenerateDataPointHistory_Point(int disDateQuery, DateTime startdate, DateTime endDate)
     {
         bool DisplayOldMemberCodeFlag;
-        DataTable dt = new DataTable();
+        DataTable dt;
         string stTxtPointAt = "";
         string stTxtTo = "";
         #region ตรวจสอบว่าใช้งาน ProgramProperty [PROPERTY_CANUSEOLDMEMBERCODE] เป็น ใช้งาน
@@ -562,12 +562,10 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
                
                 #region Set data table pointHistory
 
-                int iDisPlay = 1;
                 double AccPoint = 0d;
                 double tmpTotalPoint=0d;
                 for (int i = 0; i < dtCouponHistory.Rows.Count; i++)
                 {
-                    iDisPlay++;
                     if (i == 0)
                     {
                         if (disDate == "0")
@@ -583,7 +581,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
                             {
                                 lbPointAtdate.Text = Convert.ToDouble(dtPointInPeriod.Rows[0]["TotalPoint"]).ToString(formatCurrency)
                                                         + " (" + stTxtPointAt + " " + startdate.ToString(formatDate) + " "
-                                                        + stTxtTo + " " + endDate.ToString(formatDate) + ")"; ;
+                                                        + stTxtTo + " " + endDate.ToString(formatDate) + ")";
                             }
                             else
                             {
