@@ -77,7 +77,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
     MySqlConnection objCon = new MySqlConnection();
     CDBUtil objDB = new CDBUtil();
     public string disDate = "0", keyID = "0";
-    public string pageHeadOrBranch = "", formatQty = "", formatCurrency = "", formatDate = "", formatShortDate = "", formatFullDateTime = "", currentcyName = "";
+    public string pageHeadOrBranch = "", formatQty = "", formatCurrency = "", formatDate = "", formatShortDate = "", formatFullDateTime = "", currencyName = "";
 
     string[] memberInfo_th = new string[] { "หมายเลขสมาชิก", "กลุ่มสมาชิก", "วันที่สมัคร", "วันหมดอายุ", "ชื่อ - สกุล", "เพศ", "วันเกิด", "อีเมล์", "หมายเลขโทรศัพท์", "มือถือ", "ที่อยู่", "ยอดแต้มสะสมปัจจุบัน" , "สถานะสมาชิก" };
     string[] memberInfo_en = new string[] { "Member Code", "Member Group", "Registered Date", "Expire Date", "Member Name", "Gender", "Birth Date", "E-mail", "Tel.", "Mobile No.", "Address", "Current Point", "Member Status" };
@@ -208,7 +208,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
                 formatShortDate = "d/MM/yyyy";
                 formatDate = "d MMMM yyyy";
                 formatFullDateTime = "  d/MM/yyyy HH:mm:ss";
-                currentcyName = dtProperty.Rows[0]["CurrencyName"].ToString();
+                currencyName = dtProperty.Rows[0]["CurrencyName"].ToString();
             }
             else
             {
@@ -556,15 +556,15 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
 
         try
         {
-            DataTable dtCouponHistory = objDB.List(SqlCommandPointHistory_Point(disDateQuery, startdate, endDate), objCon);
-            if (dtCouponHistory.Rows.Count > 0)
+            DataTable dtPointHistory = objDB.List(SqlCommandPointHistory_Point(disDateQuery, startdate, endDate), objCon);
+            if (dtPointHistory.Rows.Count > 0)
             {
                
                 #region Set data table pointHistory
 
                 double AccPoint = 0d;
                 double tmpTotalPoint=0d;
-                for (int i = 0; i < dtCouponHistory.Rows.Count; i++)
+                for (int i = 0; i < dtPointHistory.Rows.Count; i++)
                 {
                     if (i == 0)
                     {
@@ -593,8 +593,8 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
                     }
                     if (i != 0)
                     {
-                        if (dtCouponHistory.Rows[i - 1]["TotalPoint"] != DBNull.Value)
-                            tmpTotalPoint = Convert.ToDouble(dtCouponHistory.Rows[i - 1]["TotalPoint"]);
+                        if (dtPointHistory.Rows[i - 1]["TotalPoint"] != DBNull.Value)
+                            tmpTotalPoint = Convert.ToDouble(dtPointHistory.Rows[i - 1]["TotalPoint"]);
                         else
                             tmpTotalPoint = 0d;
 
@@ -604,7 +604,7 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
                     strQuery.Append("<tr>");
                     if(DisplayOldMemberCodeFlag)
                     {
-                        string stMemberCode = POSDBSQLFront.POSManageTransactionHistory.GetMemberCodeUseAtPaidTimeFromChangeMemberCodeHistory(Convert.ToInt32(keyID), dtCouponHistory.Rows[i]["MemberCode"].ToString(), dt, Convert.ToDateTime(dtCouponHistory.Rows[i]["HistoryDateTime"].ToString()));
+                        string stMemberCode = POSDBSQLFront.POSManageTransactionHistory.GetMemberCodeUseAtPaidTimeFromChangeMemberCodeHistory(Convert.ToInt32(keyID), dtPointHistory.Rows[i]["MemberCode"].ToString(), dt, Convert.ToDateTime(dtPointHistory.Rows[i]["HistoryDateTime"].ToString()));
                         strQuery.Append("<td>" + HtmlText(stMemberCode) + "</td>");
                     }
                     for (int j = 0; j < pointHistory_tbhPoint_query.Length; j++)
@@ -614,40 +614,40 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
                             #region Set data table pointHistory in side-branch
                             if (pointHistory_tbhPoint_query[j] == "ReceiptNumber")
                             {
-                                if (Convert.ToInt32(dtCouponHistory.Rows[i]["PointType"]) == 1 || Convert.ToInt32(dtCouponHistory.Rows[i]["PointType"]) == 2)
+                                if (Convert.ToInt32(dtPointHistory.Rows[i]["PointType"]) == 1 || Convert.ToInt32(dtPointHistory.Rows[i]["PointType"]) == 2)
                                 {
-                                    strQuery.Append("<td><a href=\"../Reports/BillDetails.aspx?TransactionID=" + UrlParam(dtCouponHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtCouponHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtCouponHistory.Rows[i]["ShopID"]) + "\" " +
-                                                    "onclick=\"window.open('../Reports/BillDetails.aspx?TransactionID=" + UrlParam(dtCouponHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtCouponHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtCouponHistory.Rows[i]["ShopID"]) + "', '_blank', 'scrollbars=yes,resizable=no,height=600,width=800,status=yes,menubar=no,location=yes'); return false;\">" + HtmlText(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</a></td>");
+                                    strQuery.Append("<td><a href=\"../Reports/BillDetails.aspx?TransactionID=" + UrlParam(dtPointHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtPointHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtPointHistory.Rows[i]["ShopID"]) + "\" " +
+                                                    "onclick=\"window.open('../Reports/BillDetails.aspx?TransactionID=" + UrlParam(dtPointHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtPointHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtPointHistory.Rows[i]["ShopID"]) + "', '_blank', 'scrollbars=yes,resizable=no,height=600,width=800,status=yes,menubar=no,location=yes'); return false;\">" + HtmlText(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</a></td>");
                                 }
-                                else if (Convert.ToInt32(dtCouponHistory.Rows[i]["PointType"]) == 3 || Convert.ToInt32(dtCouponHistory.Rows[i]["PointType"]) == 4)
+                                else if (Convert.ToInt32(dtPointHistory.Rows[i]["PointType"]) == 3 || Convert.ToInt32(dtPointHistory.Rows[i]["PointType"]) == 4)
                                 {
-                                    strQuery.Append("<td><a href=\"../ReportPoints/MemberPointDetail.aspx?TransactionID=" + UrlParam(dtCouponHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtCouponHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtCouponHistory.Rows[i]["ShopID"]) + "\" " +
-                                                    "onclick=\"window.open('../ReportPoints/MemberPointDetail.aspx?TransactionID=" + UrlParam(dtCouponHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtCouponHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtCouponHistory.Rows[i]["ShopID"]) + "', '_blank', 'scrollbars=yes,resizable=no,height=500,width=700,status=yes,menubar=no,location=yes'); return false;\">" + HtmlText(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</a></td>");
+                                    strQuery.Append("<td><a href=\"../ReportPoints/MemberPointDetail.aspx?TransactionID=" + UrlParam(dtPointHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtPointHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtPointHistory.Rows[i]["ShopID"]) + "\" " +
+                                                    "onclick=\"window.open('../ReportPoints/MemberPointDetail.aspx?TransactionID=" + UrlParam(dtPointHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtPointHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtPointHistory.Rows[i]["ShopID"]) + "', '_blank', 'scrollbars=yes,resizable=no,height=500,width=700,status=yes,menubar=no,location=yes'); return false;\">" + HtmlText(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</a></td>");
                                 }
                                 else
                                 {
-                                    strQuery.Append("<td>" + HtmlText(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</td>");
+                                    strQuery.Append("<td>" + HtmlText(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</td>");
                                 }
                             }
                             else if (pointHistory_tbhPoint_query[j] == "PresentPoint")
                             {
                                 strQuery.Append("<td align=\"right\">" + AccPoint.ToString(formatCurrency) + "</td>");
                             }
-                            else if (dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Int32"))
+                            else if (dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Int32"))
                             {
-                                strQuery.Append("<td align=\"center\">" + Convert.ToInt32(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatQty) + "</td>");
+                                strQuery.Append("<td align=\"center\">" + Convert.ToInt32(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatQty) + "</td>");
                             }
-                            else if (dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Double") || dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Decimal"))
+                            else if (dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Double") || dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Decimal"))
                             {
-                                strQuery.Append("<td align=\"right\">" + Convert.ToDouble(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatCurrency) + "</td>");
+                                strQuery.Append("<td align=\"right\">" + Convert.ToDouble(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatCurrency) + "</td>");
                             }
-                            else if (dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.DateTime"))
+                            else if (dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.DateTime"))
                             {
-                                strQuery.Append("<td>" + Convert.ToDateTime(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatFullDateTime, new CultureInfo(langCode)) + "</td>");
+                                strQuery.Append("<td>" + Convert.ToDateTime(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatFullDateTime, new CultureInfo(langCode)) + "</td>");
                             }
                             else
                             {
-                                strQuery.Append("<td>" + HtmlText(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</td>");
+                                strQuery.Append("<td>" + HtmlText(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</td>");
                             }
                             #endregion
                         }
@@ -657,39 +657,39 @@ public class ReportPoints_MemberInfo : System.Web.UI.Page, System.Web.SessionSta
 
                             if (pointHistory_tbhPoint_query[j] == "ReceiptNumber")
                             {
-                                if (Convert.ToInt32(dtCouponHistory.Rows[i]["PointType"]) == 1 || Convert.ToInt32(dtCouponHistory.Rows[i]["PointType"]) == 2)
+                                if (Convert.ToInt32(dtPointHistory.Rows[i]["PointType"]) == 1 || Convert.ToInt32(dtPointHistory.Rows[i]["PointType"]) == 2)
                                 {
-                                    strQuery.Append("<td><a href=\"../Reports/BillDetails.aspx?TransactionID=" + UrlParam(dtCouponHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtCouponHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtCouponHistory.Rows[i]["ShopID"]) + "\" " +
-                                                    "onclick=\"window.open('../Reports/BillDetails.aspx?TransactionID=" + UrlParam(dtCouponHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtCouponHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtCouponHistory.Rows[i]["ShopID"]) + "', '_blank', 'scrollbars=yes,resizable=no,height=600,width=800,status=yes,menubar=no,location=yes'); return false;\">" + HtmlText(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</a></td>");
+                                    strQuery.Append("<td><a href=\"../Reports/BillDetails.aspx?TransactionID=" + UrlParam(dtPointHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtPointHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtPointHistory.Rows[i]["ShopID"]) + "\" " +
+                                                    "onclick=\"window.open('../Reports/BillDetails.aspx?TransactionID=" + UrlParam(dtPointHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtPointHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtPointHistory.Rows[i]["ShopID"]) + "', '_blank', 'scrollbars=yes,resizable=no,height=600,width=800,status=yes,menubar=no,location=yes'); return false;\">" + HtmlText(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</a></td>");
                                 }
-                                else if (Convert.ToInt32(dtCouponHistory.Rows[i]["PointType"]) == 3 || Convert.ToInt32(dtCouponHistory.Rows[i]["PointType"]) == 4) {
-                                    strQuery.Append("<td><a href=\"../ReportPoints/MemberPointDetail.aspx?TransactionID=" + UrlParam(dtCouponHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtCouponHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtCouponHistory.Rows[i]["ShopID"]) + "\" " +
-                                                    "onclick=\"window.open('../ReportPoints/MemberPointDetail.aspx?TransactionID=" + UrlParam(dtCouponHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtCouponHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtCouponHistory.Rows[i]["ShopID"]) + "', '_blank', 'scrollbars=yes,resizable=no,height=500,width=700,status=yes,menubar=no,location=yes'); return false;\">" + HtmlText(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</a></td>");
+                                else if (Convert.ToInt32(dtPointHistory.Rows[i]["PointType"]) == 3 || Convert.ToInt32(dtPointHistory.Rows[i]["PointType"]) == 4) {
+                                    strQuery.Append("<td><a href=\"../ReportPoints/MemberPointDetail.aspx?TransactionID=" + UrlParam(dtPointHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtPointHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtPointHistory.Rows[i]["ShopID"]) + "\" " +
+                                                    "onclick=\"window.open('../ReportPoints/MemberPointDetail.aspx?TransactionID=" + UrlParam(dtPointHistory.Rows[i]["TransactionID"]) + "&ComputerID=" + UrlParam(dtPointHistory.Rows[i]["ComputerID"]) + "&ShopID=" + UrlParam(dtPointHistory.Rows[i]["ShopID"]) + "', '_blank', 'scrollbars=yes,resizable=no,height=500,width=700,status=yes,menubar=no,location=yes'); return false;\">" + HtmlText(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</a></td>");
                                 }
                                 else
                                 {
-                                    strQuery.Append("<td>" + HtmlText(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</td>");
+                                    strQuery.Append("<td>" + HtmlText(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</td>");
                                 }
                             }
                             else if (pointHistory_tbhPoint_query[j] == "PresentPoint" || pointHistory_tbhPoint_query[j] == "InsertAtHQDateTime")
                             {
 
                             }
-                            else if (dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Int32"))
+                            else if (dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Int32"))
                             {
-                                strQuery.Append("<td align=\"center\">" + Convert.ToInt32(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatQty) + "</td>");
+                                strQuery.Append("<td align=\"center\">" + Convert.ToInt32(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatQty) + "</td>");
                             }
-                            else if (dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Double") || dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Decimal"))
+                            else if (dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Double") || dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.Decimal"))
                             {
-                                strQuery.Append("<td align=\"right\">" + Convert.ToDouble(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatCurrency) + "</td>");
+                                strQuery.Append("<td align=\"right\">" + Convert.ToDouble(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatCurrency) + "</td>");
                             }
-                            else if (dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.DateTime"))
+                            else if (dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]].GetType() == System.Type.GetType("System.DateTime"))
                             {
-                                strQuery.Append("<td>" + Convert.ToDateTime(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatFullDateTime, new CultureInfo(langCode)) + "</td>");
+                                strQuery.Append("<td>" + Convert.ToDateTime(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]).ToString(formatFullDateTime, new CultureInfo(langCode)) + "</td>");
                             }
                             else
                             {
-                                strQuery.Append("<td>" + HtmlText(dtCouponHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</td>");
+                                strQuery.Append("<td>" + HtmlText(dtPointHistory.Rows[i][pointHistory_tbhPoint_query[j]]) + "</td>");
                             }
 
                             #endregion
